@@ -597,7 +597,7 @@ public class PlayerController : MonoBehaviour
             if ((gm.playerInfo.LevelCurrent == 7)&&(counterBird>=20)&&(counterRat>=30)) {
                 WINWIN();
             } else
-            if ((gm.playerInfo.LevelCurrent == 8)&&(counterDog>=10)&&(counterBird>=30)) {
+            if ((gm.playerInfo.LevelCurrent == 8)&&(counterDog>=10)&&(counterRat>=30)) {
                 WINWIN();
             } else
             if ((gm.playerInfo.LevelCurrent == 9)&&(counterDog>=20)&&(counterBird>=20)&&(counterRat>=20)) {
