@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class Scene {
-    public const float Step = 0.02f;
+    const float Step = 0.02f;
     public static GameObject GM, Player;
 
     static GameObject Obj(string name, string tag, float x, float z) {
@@ -35,7 +35,6 @@ public static class Scene {
         GameManager gm = GM.AddComponent<GameManager>();
         PlayerController pc = GM.AddComponent<PlayerController>();
         gm.playerInfo.LevelCurrent = 1;
-        gm.gameURL = "https://example.com/";
 
         Player = new GameObject("Cat");
         Player.AddComponent<Animation>();

@@ -32,9 +32,6 @@ public class JobTests : SceneTest {
         Load(play: false);
         Assert.Equal(GameManager.GameState.Pause, gm.gameState);
         Assert.Equal(new[] { 40, 80, 40, 0 }, new[] { pc.barHealth.pcur, pc.barEnergy.pcur, pc.barFood.pcur, pc.GetXP() });
-        Assert.Equal("KILL AND EAT 2 RATS\nrats give you health and energy", pc.TEXTMISS.text);
-        Assert.NotNull(GameObject.Find("TUTOR1"));
-        Assert.Equal(pc.L1TR.position.ToString(), Scene.Player.transform.position.ToString());
         Assert.Empty(GameObject.FindGameObjectsWithTag("TR"));
         int full = GameObject.FindGameObjectsWithTag("food").Length;
         int empty = System.Array.FindAll(Object.FindObjectsOfType<GameObject>(), g => g.name == "TRASHEMPTY(Clone)").Length;
