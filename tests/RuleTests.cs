@@ -45,10 +45,11 @@ public class RuleTests : SceneTest {
         Load();
         pc.SetXP(49);
         pc.BuyXP("health");
-        pc.barEnergyE.SetCurrent(100);
+        pc.barEnergyE.SetCurrent(98);
         pc.BuyXP("energy");
-        Assert.Equal(new[] { 49, 0, 100 }, new[] { pc.GetXP(), pc.barHealthE.pcur, pc.barEnergyE.pcur });
-        Assert.Equal("XP 49", pc.evolveXP.text);
+        pc.BuyXP("energy");
+        Assert.Equal(new[] { 29, 0, 100 }, new[] { pc.GetXP(), pc.barHealthE.pcur, pc.barEnergyE.pcur });
+        Assert.Equal("XP 29", pc.evolveXP.text);
     }
 
     [Fact]
