@@ -25,11 +25,12 @@ while ((line = Console.ReadLine()) != null) {
             case "eat": pc.PlayerFood(); break;
             case "touch":
                 GameObject o = GameObject.Find(arg);
-                if (o == null || o.GetComponent<Collider>() == null) {
+                Collider c = o == null ? null : o.GetComponent<Collider>();
+                if (c == null) {
                     Console.WriteLine("nothing to touch named " + arg);
                     continue;
                 }
-                touched = o.GetComponent<Collider>();
+                touched = c;
                 pc.PTC.gameObject.SendMessage("OnTriggerEnter", touched);
                 break;
             case "leave": pc.PTC.gameObject.SendMessage("OnTriggerExit", touched); break;
