@@ -28,16 +28,18 @@ public class optimizeLOD : MonoBehaviour {
         if (on) {
             for (int i=0;i<iupd;i++) {
                 // g entries are not null-checked, unlike the animal lists, so destroyed "gd"
-                // objects must not occur; an empty list makes the index go out of range.
+                // objects must not occur; an empty list is skipped.
                 x++;if (x>=g.Length) x=0;
-                if (Vector3.Distance(g[x].transform.position,this.transform.position)<dist) {
-                    g[x].SetActive(true);
-                } else {
-                    g[x].SetActive(false);
+                if (g.Length>0) {
+                    if (Vector3.Distance(g[x].transform.position,this.transform.position)<dist) {
+                        g[x].SetActive(true);
+                    } else {
+                        g[x].SetActive(false);
+                    }
                 }
 
                 a++;if (a>=gr.Length) a=0;
-                if (gr[a]!=null) {
+                if (gr.Length>0 && gr[a]!=null) {
                     // Animals use a shorter radius, dist/1.5: with dist 60 they show within 40.
                     if (Vector3.Distance(gr[a].transform.position,this.transform.position)<dist/1.5f) {
                         gr[a].SetActive(true);
@@ -47,7 +49,7 @@ public class optimizeLOD : MonoBehaviour {
                 }
 
                 b++; if (b>=gd.Length) b=0;
-                if (gd[b]!=null) {
+                if (gd.Length>0 && gd[b]!=null) {
                     if (Vector3.Distance(gd[b].transform.position,this.transform.position)<dist/1.5f) {
                         gd[b].SetActive(true);
                     } else {
@@ -56,7 +58,7 @@ public class optimizeLOD : MonoBehaviour {
                 }
 
                 c++; if (c>=gb.Length) c=0;
-                if (gb[c]!=null) {
+                if (gb.Length>0 && gb[c]!=null) {
                     if (Vector3.Distance(gb[c].transform.position,this.transform.position)<dist/1.5f) {
                         gb[c].SetActive(true);
                     } else {

@@ -271,6 +271,20 @@ public class JobTests : SceneTest {
         Scene.Wait(0.2f);
         Assert.True(trees[0].activeSelf);
         Assert.All(rats, g => Assert.False(g.activeSelf));
+
+        // A scene without birds or trees when the optimizer wakes still culls the rest.
+        Application.LoadLevel("game");
+        Scene.Build();
+        foreach (string tag in new[] { "bird", "gd" }) {
+            foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag)) {
+                Object.Destroy(g);
+            }
+        }
+        Scene.Send("Awake");
+        GameObject[] dogs = GameObject.FindGameObjectsWithTag("dog");
+        Scene.Player.transform.position = new Vector3(0, 0, -40);
+        Scene.Wait(0.2f);
+        Assert.All(dogs, g => Assert.False(g.activeSelf));
     }
 
     [Fact]
