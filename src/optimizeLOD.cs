@@ -9,60 +9,60 @@ public class optimizeLOD : MonoBehaviour {
     public int iupd;
     public bool on;
 
-    private int x,a,b,c;
-    private GameObject[] g,gd,gr,gb;
+    private int gdIndex,ratIndex,dogIndex,birdIndex;
+    private GameObject[] gdObjects,dogs,rats,birds;
 
     void Awake() {
         // Lists are taken once in Awake; objects spawned later are never managed, and inactive
         // objects are not found.
-        g = GameObject.FindGameObjectsWithTag("gd");
-        gr = GameObject.FindGameObjectsWithTag("rat");
-        gd = GameObject.FindGameObjectsWithTag("dog");
-        gb = GameObject.FindGameObjectsWithTag("bird");
-        Debug.Log(gr.Length);
-        Debug.Log(gb.Length);
-        Debug.Log(gd.Length);
+        gdObjects = GameObject.FindGameObjectsWithTag("gd");
+        rats = GameObject.FindGameObjectsWithTag("rat");
+        dogs = GameObject.FindGameObjectsWithTag("dog");
+        birds = GameObject.FindGameObjectsWithTag("bird");
+        Debug.Log(rats.Length);
+        Debug.Log(birds.Length);
+        Debug.Log(dogs.Length);
     }
 
 	void Update () {
         if (on) {
             for (int i=0;i<iupd;i++) {
-                // g entries are not null-checked, unlike the animal lists, so destroyed "gd"
-                // objects must not occur; an empty list is skipped.
-                x++;if (x>=g.Length) x=0;
-                if (g.Length>0) {
-                    if (Vector3.Distance(g[x].transform.position,this.transform.position)<dist) {
-                        g[x].SetActive(true);
+                // gdObjects entries are not null-checked, unlike the animal lists, so destroyed
+                // "gd" objects must not occur; an empty list is skipped.
+                gdIndex++;if (gdIndex>=gdObjects.Length) gdIndex=0;
+                if (gdObjects.Length>0) {
+                    if (Vector3.Distance(gdObjects[gdIndex].transform.position,this.transform.position)<dist) {
+                        gdObjects[gdIndex].SetActive(true);
                     } else {
-                        g[x].SetActive(false);
+                        gdObjects[gdIndex].SetActive(false);
                     }
                 }
 
-                a++;if (a>=gr.Length) a=0;
-                if (gr.Length>0 && gr[a]!=null) {
+                ratIndex++;if (ratIndex>=rats.Length) ratIndex=0;
+                if (rats.Length>0 && rats[ratIndex]!=null) {
                     // Animals use a shorter radius, dist/1.5: with dist 60 they show within 40.
-                    if (Vector3.Distance(gr[a].transform.position,this.transform.position)<dist/1.5f) {
-                        gr[a].SetActive(true);
+                    if (Vector3.Distance(rats[ratIndex].transform.position,this.transform.position)<dist/1.5f) {
+                        rats[ratIndex].SetActive(true);
                     } else {
-                        gr[a].SetActive(false);
+                        rats[ratIndex].SetActive(false);
                     }
                 }
 
-                b++; if (b>=gd.Length) b=0;
-                if (gd.Length>0 && gd[b]!=null) {
-                    if (Vector3.Distance(gd[b].transform.position,this.transform.position)<dist/1.5f) {
-                        gd[b].SetActive(true);
+                dogIndex++; if (dogIndex>=dogs.Length) dogIndex=0;
+                if (dogs.Length>0 && dogs[dogIndex]!=null) {
+                    if (Vector3.Distance(dogs[dogIndex].transform.position,this.transform.position)<dist/1.5f) {
+                        dogs[dogIndex].SetActive(true);
                     } else {
-                        gd[b].SetActive(false);
+                        dogs[dogIndex].SetActive(false);
                     }
                 }
 
-                c++; if (c>=gb.Length) c=0;
-                if (gb.Length>0 && gb[c]!=null) {
-                    if (Vector3.Distance(gb[c].transform.position,this.transform.position)<dist/1.5f) {
-                        gb[c].SetActive(true);
+                birdIndex++; if (birdIndex>=birds.Length) birdIndex=0;
+                if (birds.Length>0 && birds[birdIndex]!=null) {
+                    if (Vector3.Distance(birds[birdIndex].transform.position,this.transform.position)<dist/1.5f) {
+                        birds[birdIndex].SetActive(true);
                     } else {
-                        gb[c].SetActive(false);
+                        birds[birdIndex].SetActive(false);
                     }
                 }
                 
