@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 
 /// <summary>
 /// Owns the game state, time scale and PlayerPrefs save data shared across levels.
@@ -44,8 +43,6 @@ public class GameManager : MonoBehaviour {
     public Vector2 JoyPos;
     public PlayerData playerInfo;
     public Sprite[] star;
-
-    static Dictionary<string,int> gy;
 		
 	void Start () {
         LoadPlayerData();
@@ -63,8 +60,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-    public void SetPlaySpeed(float di) {
-        Time.timeScale = di;
+    public void SetPlaySpeed(float speed) {
+        Time.timeScale = speed;
     }
 
     public void ChangeState(string state) {
