@@ -114,7 +114,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        evolveXP.text = "XP " + gm.playerInfo.XP.ToString();;
+        evolveXP.text = "XP " + gm.playerInfo.XP.ToString();
     }
 
     void Awake()
@@ -224,15 +224,15 @@ public class PlayerController : MonoBehaviour
 
         // Every "TR" placeholder is removed; Range(1,5) yields 1 to 4, so each spot gets full
         // trash at 1 in 4, empty trash at 1 in 4, and nothing otherwise.
-        GameObject[] TRAS = GameObject.FindGameObjectsWithTag("TR");
+        GameObject[] trashSpots = GameObject.FindGameObjectsWithTag("TR");
         if (btrash) {
-            for (int i=0;i<TRAS.Length;i++) {
-                Vector3 v = TRAS[i].transform.position+new Vector3(0,1,0);
-                Destroy(TRAS[i]);
-                int ir = UnityEngine.Random.Range(1,5);
-                if (ir == 2) {
+            for (int i=0;i<trashSpots.Length;i++) {
+                Vector3 v = trashSpots[i].transform.position+new Vector3(0,1,0);
+                Destroy(trashSpots[i]);
+                int roll = UnityEngine.Random.Range(1,5);
+                if (roll == 2) {
                     Instantiate(TRASH,v,new Quaternion());
-                } else if (ir == 3) {
+                } else if (roll == 3) {
                     Instantiate(TRASHEMPTY,v,new Quaternion());
                 }
             }
